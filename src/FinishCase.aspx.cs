@@ -1,0 +1,17 @@
+using System;
+using System.Security.Principal;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.WebControls.Expressions;
+
+public partial class frmFinishCase : PageBase
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        dsLanguage.Translate(this, Session["DuoSTATIONLangID"].ToString());
+    }
+}

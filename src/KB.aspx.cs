@@ -1,0 +1,29 @@
+using System;
+using System.Security.Principal;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.WebControls.Expressions;
+
+public partial class frmKB : PageBase
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        dsLanguage.Translate(this, Session["DuoSTATIONLangID"].ToString());
+
+        if (Request.QueryString["infoid"] == null || Request.QueryString["infoItem"] == "")
+        {
+            InfoItem1.Visible = false;
+            KBList1.Visible = true;
+            KBList1.AsRefferer = "kb.aspx";
+        }
+        else
+        {
+            InfoItem1.Visible = true;
+            KBList1.Visible = false;
+        }
+    }
+}
