@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using AjaxControlToolkit;
-using System.Web.UI.WebControls.Expressions;
 
 public partial class frmCase : PageBase
 {

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" CodeFile="Start.aspx.cs" Inherits="_Default" %>
