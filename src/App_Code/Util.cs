@@ -69,7 +69,16 @@ public class Util
     public static NameValueCollection LoadSettingsFromCookie(Page page)
     {
         HttpCookie cookie = page.Request.Cookies[SettingsCookie];
-        return (cookie == null) ? null : cookie.Values;
+        if (cookie == null)
+        {
+            return null;
+        }
+        NameValueCollection Settings = new NameValueCollection();
+        foreach (String Key in cookie.Values)
+        {
+            Settings[Key] = HttpUtility.UrlDecode(cookie.Values[Key]);
+        }
+        return Settings;
     }
 
     /// <summary>
@@ -78,12 +87,13 @@ public class Util
     public static void SaveSettingToCookie(Page page, String Key, String Value)
     {
         HttpCookie cookie = new HttpCookie(SettingsCookie);
-        NameValueCollection Settings = LoadSettingsFromCookie(page);
-        if (Settings != null)
+        NameValueCollection Settings = LoadSettingsFromCookie(page) ?? new NameValueCollection();
+        Settings[Key] = Value;
+        // Encoded, since a comma (as in the status lists) would end the value.
+        foreach (String Name in Settings)
         {
-            cookie.Values.Add(Settings);
+            cookie.Values[Name] = HttpUtility.UrlEncode(Settings[Name]);
         }
-        cookie.Values[Key] = Value;
         cookie.Expires = DateTime.Now.AddYears(1);
         page.Response.Cookies.Set(cookie);
     }

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 /// </summary>
 public class dsLanguage
 {
-    public static String PageName(Page page)
+    private static String PageName(Page page)
     {
         return System.IO.Path.GetFileName(page.AppRelativeVirtualPath);
     }
@@ -22,7 +22,7 @@ public class dsLanguage
         return GetText(PageName(page), Key, LangID, DefaultText);
     }
 
-    public static String GetText(String PageName, String Key, String LangID, String DefaultText)
+    internal static String GetText(String PageName, String Key, String LangID, String DefaultText)
     {
         DataTable dt = Util.GetTable("SELECT Text FROM Translations WHERE page = @p0 AND `key` = @p1 AND LangID = @p2", PageName, Key, LangID);
         return (dt.Rows.Count > 0) ? dt.Rows[0]["Text"].ToString() : DefaultText;
