@@ -27,7 +27,7 @@ public class Browser
     public Browser(string user, string password = "hemligt", CookieContainer cookies = null)
     {
         Cookies = cookies ?? new CookieContainer();
-        client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies }) { BaseAddress = new Uri(Url) };
+        client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false }) { BaseAddress = new Uri(Url) };
         if (user != null)
         {
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password)));
@@ -71,6 +71,11 @@ public class Browser
     private string Send(HttpRequestMessage request)
     {
         HttpResponseMessage response = client.Send(request);
+        // Redirects are followed here, since HttpClient would drop the sign-in on the way.
+        while ((int)response.StatusCode / 100 == 3)
+        {
+            response = client.Send(new HttpRequestMessage(HttpMethod.Get, new Uri(response.RequestMessage.RequestUri, response.Headers.Location)));
+        }
         Status = response.StatusCode;
         Address = response.RequestMessage.RequestUri;
         Html = response.Content.ReadAsStringAsync().Result;
