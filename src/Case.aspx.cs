@@ -134,6 +134,10 @@ public partial class frmCase : PageBase
         txt = (TextBox)fvHeader.FindControl("txtCaseCalcDate");
         txt.Visible = !bEditMode;
 
+        // Set here, after the header's last data binding, which makes its icons anew.
+        SetUserInfoIcon((ImageButton)fvHeader.FindControl("imgCaseReportedByInfo"), (sqlGetCase.Select(DataSourceSelectArguments.Empty) as DataView)[0]["CaseReportedBy"]);
+        SetUserInfoIcon((ImageButton)fvHeader.FindControl("imgCaseAssignedToInfo"), ((DropDownList)fvHeader.FindControl("cmbCaseHandlers")).SelectedValue);
+
         LoadStatus();
         LoadPriority();
         LoadCaseHandlers();
@@ -181,9 +185,6 @@ public partial class frmCase : PageBase
         btnNotApproved.Enabled = (CurrentUser.UserHandler && isCaseContactUserHandler) || CurrentUser.UserAdministrator;
 
         bEditMode = ((CurrentUser.UserHandler && isCaseContactUserHandler) || CurrentUser.UserAdministrator);
-
-        SetUserInfoIcon((ImageButton)fvHeader.FindControl("imgCaseReportedByInfo"), (sqlGetCase.Select(DataSourceSelectArguments.Empty) as DataView)[0]["CaseReportedBy"]);
-        SetUserInfoIcon((ImageButton)fvHeader.FindControl("imgCaseAssignedToInfo"), ((DropDownList)fvHeader.FindControl("cmbCaseHandlers")).SelectedValue);
 
         if (!Page.IsPostBack) 
         {
@@ -277,6 +278,10 @@ public partial class frmCase : PageBase
             }
 
             sqlGetCase.Update();
+
+            // The saved fields follow UpdateCaseDescription in the update, so removing it keeps a
+            // later status change on this or another case from writing them again.
+            Session.Remove("UpdateCaseDescription");
         }
     }
 
