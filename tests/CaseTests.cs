@@ -54,7 +54,7 @@ public class CaseTests
         var adam = new Browser("adam");
         adam.Get("Case.aspx?Id=" + id);
         adam.Post("btnSave", Fields("txtCaseCalcDateEdit", ""));
-        Assert.Equal(System.DBNull.Value, Db.Scalar("SELECT CaseCalcDate FROM Cases WHERE CaseID = @p0", id));
+        Assert.Equal("Ändrad", Db.Scalar("SELECT CaseDescription FROM Cases WHERE CaseID = @p0 AND CaseCalcDate IS NULL", id));
     }
 
     [Fact]
