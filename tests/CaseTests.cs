@@ -42,6 +42,7 @@ public class CaseTests
 
         var hans = new Browser("hans");
         hans.Get("Case.aspx?Id=" + id);
+        Assert.Contains("<option disabled=\"disabled\" value=\"anna\">", hans.Html);
         hans.Post("btnSave", Fields("txtCaseCalcDateEdit", "inte ett datum", "txtDescription", "Ändrad"));
         Assert.Contains("Ogiltigt datum", hans.Text);
         Assert.Equal("Spara mig", Db.Scalar("SELECT CaseDescription FROM Cases WHERE CaseID = @p0", id));
