@@ -16,7 +16,7 @@ public class Util
     /// <summary>
     /// Runs a query against the site's database. The values are passed as @p0, @p1, ...
     /// </summary>
-    public static DataTable GetTable(String Sql, params Object[] Values)
+    internal static DataTable GetTable(String Sql, params Object[] Values)
     {
         ConnectionStringSettings cs = ConfigurationManager.ConnectionStrings["HelpDesk"];
         DbProviderFactory factory = DbProviderFactories.GetFactory(cs.ProviderName);
