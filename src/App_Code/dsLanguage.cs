@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Reflection;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -24,8 +25,35 @@ public class dsLanguage
 
     internal static String GetText(String PageName, String Key, String LangID, String DefaultText)
     {
-        DataTable dt = Util.GetTable("SELECT Text FROM Translations WHERE page = @p0 AND `key` = @p1 AND LangID = @p2", PageName, Key, LangID);
-        return (dt.Rows.Count > 0) ? dt.Rows[0]["Text"].ToString() : DefaultText;
+        foreach (DataRow row in Texts(LangID).Rows)
+        {
+            if (Matches(row["page"], PageName) && Matches(row["key"], Key))
+            {
+                return row["Text"].ToString();
+            }
+        }
+        return DefaultText;
+    }
+
+    /// <summary>
+    /// The language's texts, read once a request: a list page asks for one a row.
+    /// </summary>
+    private static DataTable Texts(String LangID)
+    {
+        String CacheKey = "Translations:" + LangID;
+        DataTable dt = HttpContext.Current.Items[CacheKey] as DataTable;
+        if (dt == null)
+        {
+            dt = Util.GetTable("SELECT page, `key`, Text FROM Translations WHERE LangID = @p0", LangID);
+            HttpContext.Current.Items[CacheKey] = dt;
+        }
+        return dt;
+    }
+
+    // Page names and keys compare as the database compares them: case aside.
+    private static bool Matches(Object Stored, String Wanted)
+    {
+        return String.Equals(Stored.ToString(), Wanted, StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>
@@ -34,10 +62,9 @@ public class dsLanguage
     /// </summary>
     public static void Translate(Page page, String LangID)
     {
-        DataTable dt = Util.GetTable("SELECT `key`, Text FROM Translations WHERE page = @p0 AND LangID = @p1", PageName(page), LangID);
-        foreach (DataRow row in dt.Rows)
+        foreach (DataRow row in Texts(LangID).Rows)
         {
-            Control ctl = FindControl(page, row["key"].ToString());
+            Control ctl = Matches(row["page"], PageName(page)) ? FindControl(page, row["key"].ToString()) : null;
             if (ctl != null && !(ctl is ListControl))
             {
                 PropertyInfo prop = ctl.GetType().GetProperty((ctl is BaseValidator) ? "ErrorMessage" : "Text");
