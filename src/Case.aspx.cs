@@ -181,8 +181,8 @@ public partial class frmCase : PageBase
         btnNotFinished.Enabled = false;
         btnSave.Enabled = (CurrentUser.UserHandler && isCaseContactUserHandler) || CurrentUser.UserAdministrator;
         btnDontSave.Enabled = (CurrentUser.UserHandler && isCaseContactUserHandler) || CurrentUser.UserAdministrator;
-        btnApproved.Enabled = (CurrentUser.UserHandler && isCaseContactUserHandler) || CurrentUser.UserAdministrator;
-        btnNotApproved.Enabled = (CurrentUser.UserHandler && isCaseContactUserHandler) || CurrentUser.UserAdministrator;
+        btnApproved.Enabled = (CurrentUser.UserDecisionMaker && isCaseContactUserDecisionMaker) || CurrentUser.UserAdministrator;
+        btnNotApproved.Enabled = (CurrentUser.UserDecisionMaker && isCaseContactUserDecisionMaker) || CurrentUser.UserAdministrator;
 
         bEditMode = ((CurrentUser.UserHandler && isCaseContactUserHandler) || CurrentUser.UserAdministrator);
 
@@ -204,7 +204,7 @@ public partial class frmCase : PageBase
     {
         string fileGuidName = Guid.NewGuid().ToString();
 
-        string fileName = FileUpload1.FileName.Replace(".", "." + fileGuidName + ".");
+        string fileName = FileUpload1.FileName.Contains(".") ? FileUpload1.FileName.Replace(".", "." + fileGuidName + ".") : FileUpload1.FileName + "." + fileGuidName;
         string filePath = Util.GetFileUploadPath() + fileName; // GUID in the file name decreases probability of filename collision
         FileUpload1.SaveAs(filePath);
 

@@ -65,7 +65,7 @@ public partial class frmNewCase : PageBase
                 this.trCaseGroup.Visible = false;
             }                                  
 
-            SettingValue = ConfigurationManager.AppSettings["NewCaseUseCaseGroup"];
+            SettingValue = ConfigurationManager.AppSettings["NewCaseUseCaseCategory"];
             if (SettingValue == null || SettingValue == "0")
             {
                 this.trCaseCategory.Visible = false;
@@ -237,8 +237,9 @@ public partial class frmNewCase : PageBase
     {
         String cId = System.Guid.NewGuid().ToString();
         // Inserts the GUID at every dot. For example, "a.pdf" becomes "a.<guid>.pdf". A name
-        // without a dot gets no GUID at all.
-        String newfileName = System.IO.Path.GetFileName(FileUpload1.FileName).Replace(".", "."+ cId + ".");
+        // without a dot gets the GUID at its end, "a.<guid>".
+        String newfileName = System.IO.Path.GetFileName(FileUpload1.FileName);
+        newfileName = newfileName.Contains(".") ? newfileName.Replace(".", "."+ cId + ".") : newfileName + "." + cId;
         String path = Util.GetFileUploadPath() + newfileName;
         FileUpload1.SaveAs(path);
 

@@ -14,7 +14,7 @@ public partial class frmNewCaseReceipt : PageBase
         dsLanguage.Translate(this, Session["DuoSTATIONLangID"].ToString());
 
         hiddenCaseID.Value = Request.QueryString["Id"];
-        lblCaseID.Text = hiddenCaseID.Value;
+        lblCaseID.Text = Server.HtmlEncode(hiddenCaseID.Value);
     }
     
     protected void btnNewCase_Click(object sender, EventArgs e)

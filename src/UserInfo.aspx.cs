@@ -43,6 +43,6 @@ public partial class frmUserInfo : PageBase
         dsLanguage.Translate(this, Session["DuoSTATIONLangID"].ToString());
 
         user = Session["UserInfo"] as dsUser;
-        bEditMode = (user.UserHandler || user.UserAdministrator);
+        bEditMode = ((user != null) && (user.UserHandler || user.UserAdministrator));
     }
 }

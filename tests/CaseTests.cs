@@ -72,6 +72,10 @@ public class CaseTests
         Assert.Contains("Fil: bild lades till ärendet", anna.Text);
         Assert.Matches("href='Uploads/bild\\.[0-9a-f-]{36}\\.png'>bild</a>", anna.Html);
         Assert.Equal("png", new Browser("anna").Get(System.Text.RegularExpressions.Regex.Match(anna.Html, "href='(Uploads/[^']+)'").Groups[1].Value));
+
+        anna.Post("btnUploadFile", null, ("FileUpload1", "logg", Encoding.UTF8.GetBytes("ett")));
+        anna.Post("btnUploadFile", null, ("FileUpload1", "logg", Encoding.UTF8.GetBytes("två")));
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(anna.Html, "href='Uploads/logg\\.[0-9a-f-]{36}'>logg</a>").Count);
     }
 
     [Fact]
@@ -95,6 +99,13 @@ public class CaseTests
         Assert.Equal("9|Avsluta mig|Bytte kabel|hans", Db.Scalar("SELECT CONCAT_WS('|', CaseStatus, CaseDescription, CaseSolution, CaseAssignedTo) FROM Cases WHERE CaseID = @p0", id));
         adam.Post("btnNotApproved");
         Assert.Equal(10, Db.Scalar("SELECT CaseStatus FROM Cases WHERE CaseID = @p0", id));
+
+        Db.Scalar("INSERT INTO CaseContacts VALUES (@p0, 'dora', FALSE, TRUE)", id);
+        var dora = new Browser("dora");
+        dora.Get("Case.aspx?Id=" + id);
+        Assert.DoesNotMatch("name=\"btnApproved\"[^>]*disabled", dora.Html);
+        dora.Post("btnApproved");
+        Assert.Equal(9, Db.Scalar("SELECT CaseStatus FROM Cases WHERE CaseID = @p0", id));
     }
 
     [Fact]

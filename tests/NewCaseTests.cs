@@ -26,15 +26,20 @@ public class NewCaseTests
         Assert.Equal("Ingen kontakt\n\nTelefonnummer:\n010-333\n\nArbetsplats:\nPlan 3", Db.Scalar("SELECT CaseDescription FROM Cases WHERE CaseID = @p0", id));
         Assert.Equal("LOCALHOST", Db.Scalar("SELECT DeviceName FROM CaseDevices WHERE CaseID = @p0", id));
         Assert.Equal("Fil: logg lades till ärendet", Db.Scalar("SELECT EventText FROM CaseEvents WHERE CaseID = @p0", id));
-        string path = (string)Db.Scalar("SELECT d.DocumentPath FROM Cases c JOIN DocLinks l ON l.LinkType = 'CSE' AND l.LinkId = c.CaseUniqueId JOIN Documents d ON d.DocumentId = l.DocumentId WHERE c.CaseID = @p0", id);
+        Func<int, string> documentPath = caseId => (string)Db.Scalar("SELECT d.DocumentPath FROM Cases c JOIN DocLinks l ON l.LinkType = 'CSE' AND l.LinkId = c.CaseUniqueId JOIN Documents d ON d.DocumentId = l.DocumentId WHERE c.CaseID = @p0", caseId);
+        string path = documentPath(id);
         Assert.Matches("^logg\\.[0-9a-f-]{36}\\.txt$", path);
         Assert.Equal("felrad", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../src/Uploads", path)));
 
         browser.Post("btnNewCase");
-        browser.Post("btnSaveCase", new Dictionary<string, string> { ["txtCaseName"] = "Andra ärendet" });
+        browser.Post("btnSaveCase", new Dictionary<string, string> { ["txtCaseName"] = "Andra ärendet" }, ("FileUpload1", "logg", Encoding.UTF8.GetBytes("utan punkt")));
         Assert.Equal(id + 1, int.Parse(Regex.Match(browser.Html, "id=\"lblCaseID\">(\\d+)<").Groups[1].Value));
+        Assert.Matches("^logg\\.[0-9a-f-]{36}$", documentPath(id + 1));
         browser.Post("btnCase");
         Assert.EndsWith("Case.aspx?Id=" + (id + 1), browser.Address.ToString());
+
+        browser.Get("NewCaseReceipt.aspx?Id=1%3C2");
+        Assert.Contains("id=\"lblCaseID\">1&lt;2<", browser.Html);
     }
 
     [Fact]
