@@ -1,1 +1,1 @@
-<%@ Page Language="C#" CodeFile="Start.aspx.cs" Inherits="_Default" %>
+<%@ Page Language="C#" CodeFile="Default.aspx.cs" Inherits="_Default" %>

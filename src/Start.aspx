@@ -1,4 +1,4 @@
-<%@ Page Language="C#" CodeFile="Start.2.aspx.cs" Inherits="frmStart" %>
+<%@ Page Language="C#" CodeFile="Start.aspx.cs" Inherits="frmStart" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>Helpdesk</title></head>

@@ -2,15 +2,22 @@ using System;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
-using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
 
-public partial class _Default : System.Web.UI.Page 
+public partial class frmStart : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-	// Server.Transfer hands over on the server, so the browser address stays unchanged.
-	Server.Transfer("Start.aspx");
+        if (!IsPostBack && Page.User.Identity.IsAuthenticated)
+        {
+            this.StartInfo1.RowCount = 3;
+        }
+    }
+
+    protected void sqlUser_Selecting(object sender, SqlDataSourceSelectingEventArgs e)
+    {
+        e.Command.Parameters["@userloginname"].Value = Page.User.Identity.Name;
     }
 }
