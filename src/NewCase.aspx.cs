@@ -83,18 +83,17 @@ public partial class frmNewCase : PageBase
                     if (SenderAdress != ClientInfo.HostName)
                     {
                         //Avkontera FQDN för att få hostname:
-                        String FQDNAdress = ClientInfo.HostName;
                         // Keeps the first label of the FQDN, upper-cased. For example,
                         // "pc042.corp.local" gives "PC042".
-                        String[] Hostname = FQDNAdress.Split('.');
+                        String[] Hostname = ClientInfo.HostName.Split('.');
                         String DevName = Hostname[0].ToUpper();
 
                         this.sqlDevices.SelectCommand = "SELECT * FROM Inventory WHERE InventoryName = @InventoryName";
                         this.sqlDevices.SelectParameters.Add("InventoryName", DevName);
-                        DataView dv3 = (DataView)this.sqlDevices.Select(DataSourceSelectArguments.Empty);
+                        DataView dvDevices = (DataView)this.sqlDevices.Select(DataSourceSelectArguments.Empty);
                         // The name is only filled in when it matches a row in Inventory, so
                         // unknown machines leave the field empty.
-                        if (dv3.Count > 0)
+                        if (dvDevices.Count > 0)
                         {
                             this.txtCaseDeviceName.Text = DevName;
                         }
@@ -109,8 +108,7 @@ public partial class frmNewCase : PageBase
                 } 
             }              
 
-            DataView dv  = (DataView)sqlGetUsers.Select(DataSourceSelectArguments.Empty);
-            cmbCaseReportedBy.DataSource = dv;
+            cmbCaseReportedBy.DataSource = sqlGetUsers.Select(DataSourceSelectArguments.Empty);
             cmbCaseReportedBy.DataBind();
             // Preselects the logged-in user as reporter. This assumes Session["UserInfo"] holds a
             // dsUser and that the login name is among the bound values.
@@ -119,11 +117,11 @@ public partial class frmNewCase : PageBase
             cmbCaseCategory.DataSource = Util.GetCaseCategories(this.Page);
             cmbCaseCategory.DataBind();
 
-            DataView dv2 = (DataView)sqlUserInfo.Select(DataSourceSelectArguments.Empty);
-            if (dv2.Count > 0)
+            DataView dvUserInfo = (DataView)sqlUserInfo.Select(DataSourceSelectArguments.Empty);
+            if (dvUserInfo.Count > 0)
             {
-                this.txtUserTelephone.Text = dv2[0]["UserTelephone"].ToString();
-                this.txtUserMail.Text = dv2[0]["UserMail"].ToString();
+                this.txtUserTelephone.Text = dvUserInfo[0]["UserTelephone"].ToString();
+                this.txtUserMail.Text = dvUserInfo[0]["UserMail"].ToString();
                 // Notification can only be ticked and enabled when a stored e-mail address exists.
                 this.chkCaseNotify.Checked = (this.txtUserMail.Text != "");
                 this.chkCaseNotify.Enabled = chkCaseNotify.Checked;
@@ -165,10 +163,9 @@ public partial class frmNewCase : PageBase
             this.Session["NewCaseCategory3"] = null;
             if (cmbCaseCategory.SelectedValue != "")
             {
-                String SelCat = cmbCaseCategory.SelectedValue;
                 // The category value holds up to three parts separated by ';'. For example, "A;B"
                 // sets Category1=A and Category2=B and leaves Category3 null.
-                String[] selcats = SelCat.Split(';');
+                String[] selcats = cmbCaseCategory.SelectedValue.Split(';');
 
                 this.Session["NewCaseCategory1"] = selcats[0];
                 if (selcats.GetUpperBound(0) > 0)
@@ -235,11 +232,11 @@ public partial class frmNewCase : PageBase
     /// </summary>
     private void AttachFile()
     {
-        String cId = System.Guid.NewGuid().ToString();
+        String fileGuidName = System.Guid.NewGuid().ToString();
         // Inserts the GUID at every dot. For example, "a.pdf" becomes "a.<guid>.pdf". A name
         // without a dot gets the GUID at its end, "a.<guid>".
         String newfileName = System.IO.Path.GetFileName(FileUpload1.FileName);
-        newfileName = newfileName.Contains(".") ? newfileName.Replace(".", "."+ cId + ".") : newfileName + "." + cId;
+        newfileName = newfileName.Contains(".") ? newfileName.Replace(".", "."+ fileGuidName + ".") : newfileName + "." + fileGuidName;
         String path = Util.GetFileUploadPath() + newfileName;
         FileUpload1.SaveAs(path);
 
@@ -249,13 +246,13 @@ public partial class frmNewCase : PageBase
             FileBaseName = FileBaseName.Substring(0, FileBaseName.LastIndexOf("."));
         }
 
-        this.Session["NewDocumentId"] = cId;
+        this.Session["NewDocumentId"] = fileGuidName;
         this.Session["NewDocumentName"] = FileBaseName;
         this.Session["NewDocumentPath"] = newfileName;
 
         this.sqlDocuments.Insert();
 
-        this.Session["DocLinkDocumentId"] = cId;
+        this.Session["DocLinkDocumentId"] = fileGuidName;
         this.Session["DocLinkLinkType"] = "CSE";
         this.Session["DocLinkLinkId"] = this.Session["NewCaseUid"];
 
