@@ -236,7 +236,7 @@ public partial class frmCase : PageBase
 
     protected void btnNotFinished_click(object sender, EventArgs e)
     {
-        Session["UpdateCaseStatus"] = "0";
+        Session["UpdateCaseStatus"] = CaseStatus.New;
         sqlGetCase.Update();
     }
 
